@@ -13,7 +13,7 @@ namespace LocalBay
    /// Keeps the saved alerts, runs them in rotation and passes each listing that eBayControl
    /// reports on to NewItemAlert subscribers.
    /// </summary>
-   class eBayAlerts
+   public class eBayAlerts
     {
  public event d_newItemAlert NewItemAlert;
 

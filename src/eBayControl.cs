@@ -52,7 +52,7 @@ namespace LocalBay
             {
                 MaxEntries = 1;
             }
-            string text = "http://svcs.ebay.com/services/search/FindingService/v1?";
+            string text = Settings.Default.ServiceURL;
             text = string.Concat(new string[]
 			{
 				text,

@@ -109,5 +109,14 @@ namespace LocalBay.Properties
 				this["DescriptionSearch"] = (bool)value;
 			}
 		}
+
+		[ApplicationScopedSetting, DefaultSettingValue("http://svcs.ebay.com/services/search/FindingService/v1?"), DebuggerNonUserCode]
+		public string ServiceURL
+		{
+			get
+			{
+				return (string)this["ServiceURL"];
+			}
+		}
 	}
 }
