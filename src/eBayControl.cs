@@ -5,6 +5,7 @@ using System.Net;
 using System.Drawing;
 using System.IO;
 using System;
+using System.Globalization;
 using LocalBay.Properties;
 
 namespace LocalBay
@@ -103,12 +104,9 @@ namespace LocalBay
 				MaxEntries.ToString(),
 				"&"
 			});
-            // Only '#', double spaces and single spaces are escaped; a run of three or more spaces
-            // leaves one extra, and other reserved characters such as '&' pass through unescaped.
-            Keywords = Keywords.Replace("#", "%23");
+            // Double spaces are collapsed, then the keywords are escaped as a query value.
             Keywords = Keywords.Replace("  ", " ");
-            Keywords = Keywords.Replace(" ", "%20");
-            text = text + "keywords=" + Keywords;
+            text = text + "keywords=" + Uri.EscapeDataString(Keywords);
             if (BuyerPostalCode != "" & BuyerPostalCode != null)
             {
                 text = text + "&buyerPostalCode=" + BuyerPostalCode;
@@ -147,9 +145,6 @@ namespace LocalBay
 					this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o")
 				});
             }
-            // Updated before the request is sent, so a failed request still moves the alert window
-            // forward.
-            this.lastdate = DateTime.UtcNow;
             if (DescriptionSearch)
             {
                 text = string.Concat(new object[]
@@ -175,6 +170,9 @@ namespace LocalBay
                 {
                     return;
                 }
+                // Updated only once the reply has loaded, so a failed request leaves the alert
+                // window where it was.
+                this.lastdate = DateTime.UtcNow;
                 XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("errorMessage");
                 if (elementsByTagName.Count > 0)
                 {
@@ -277,10 +275,9 @@ namespace LocalBay
                                     case "sellingStatus":
                                         {
                                             // Relies on the price being the first child and
-                                            // bidCount, when present, the third. float.Parse uses
-                                            // the current culture, so a decimal point can be
-                                            // misread under locales that use a comma.
-                                            item.CurrentPrice = float.Parse(xmlNode.ChildNodes[0].InnerText);
+                                            // bidCount, when present, the third. Prices are read
+                                            // with a decimal point whatever the current culture.
+                                            item.CurrentPrice = float.Parse(xmlNode.ChildNodes[0].InnerText, CultureInfo.InvariantCulture);
                                             item.CurrencyID = xmlNode.ChildNodes[0].Attributes["currencyId"].InnerText;
                                             if (xmlNode.ChildNodes[2].Name == "bidCount")
                                             {
@@ -318,7 +315,7 @@ namespace LocalBay
                                                         }
                                                     case "buyItNowPrice":
                                                         {
-                                                            item.BuyItNowPrice = float.Parse(obj.InnerText);
+                                                            item.BuyItNowPrice = float.Parse(obj.InnerText, CultureInfo.InvariantCulture);
                                                             break;
                                                         }
                                                     case "gift":
@@ -335,7 +332,7 @@ namespace LocalBay
                                             decimal value;
                                             // A distance that does not parse leaves Distance at
                                             // its default instead of failing the item.
-                                            if (decimal.TryParse(xmlNode.InnerText, out value))
+                                            if (decimal.TryParse(xmlNode.InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
                                             {
                                                 item.Distance = value;
                                             }

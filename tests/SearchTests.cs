@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using LocalBay.Properties;
 using Xunit;
 
@@ -68,6 +70,33 @@ namespace LocalBay.Tests
         }
 
         [Fact]
+        public void Search_ReadsPricesAndDistanceWithADecimalPointUnderAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (FakeService service = new FakeService())
+                {
+                    service.Reply = query => FakeService.Response(Bike);
+                    eBayControl ec = new eBayControl();
+                    eBayItem bike = null;
+                    ec.ItemsReceived += item => bike = item;
+
+                    Search(ec, "bike", null, false);
+
+                    Assert.Equal(12.5f, bike.CurrentPrice);
+                    Assert.Equal(15.25f, bike.BuyItNowPrice);
+                    Assert.Equal(3.5m, bike.Distance);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Search_BuildsTheRequestFromItsOptions()
         {
             using (FakeService service = new FakeService())
@@ -77,8 +106,9 @@ namespace LocalBay.Tests
                 ec.lastdate = since;
                 string window = since.AddSeconds(-60).ToString("o");
 
-                Search(ec, "mountain  bike", "SW1A 1AA", true);
+                Search(ec, "Tom & Jerry  #1 + 50%", "SW1A 1AA", true);
                 Search(ec, "bike", "", true);
+                service.Reply = query => FakeService.Response("");
                 Search(ec, "bike", null, false, 9355, true);
                 Settings.Default.CategorySearch = true;
                 try
@@ -92,7 +122,7 @@ namespace LocalBay.Tests
                 }
 
                 Dictionary<string, string> postCode = service.Requests[0];
-                Assert.Equal("mountain bike", postCode["keywords"]);
+                Assert.Equal("Tom & Jerry #1 + 50%", postCode["keywords"]);
                 Assert.Equal("EBAY-GB", postCode["X-EBAY-SOA-GLOBAL-ID"]);
                 Assert.Equal("findItemsAdvanced", postCode["OPERATION-NAME"]);
                 Assert.Equal("DistanceNearest", postCode["sortOrder"]);
@@ -110,6 +140,9 @@ namespace LocalBay.Tests
                 Dictionary<string, string> noPostCode = service.Requests[1];
                 Assert.False(noPostCode.ContainsKey("buyerPostalCode"));
                 Assert.Equal("ModTimeFrom", noPostCode["itemFilter(1).name"]);
+                // The first reply did not load, so the window has not moved; a loaded one moves it.
+                Assert.Equal(window, noPostCode["itemFilter(1).value"]);
+                Assert.True(ec.lastdate > since);
                 Assert.False(noPostCode.ContainsKey("itemFilter(2).name"));
 
                 Dictionary<string, string> notAlert = service.Requests[2];
