@@ -46,9 +46,9 @@ namespace LocalBay
             UserSeenItemIds = SeenItemIds;
 
             // Wraps back to the first alert once every alert has had a turn, and also when the
-            // list has shrunk since the last check. An empty list still fails on the indexer
-            // below.
+            // list has shrunk since the last check. With no alerts there is nothing to search.
             if (LastAlertIndex >= UserAlerts.Count) LastAlertIndex = 0;
+            if (UserAlerts.Count == 0) return;
 
             Alert alert = UserAlerts[LastAlertIndex];
             ec.Search(
@@ -78,11 +78,9 @@ namespace LocalBay
         public void SaveAlerts()
         {
             BinaryFormatter bin = new BinaryFormatter();
-            // OpenOrCreate does not truncate, so a shorter list written over a longer file leaves
-            // old bytes after the end of the new data.
             FileStream fs = new FileStream(
                 Application.StartupPath + "\\alerts.bin",
-                FileMode.OpenOrCreate);
+                FileMode.Create);
             bin.Serialize(fs, UserAlerts);
             fs.Close();
         }

@@ -36,6 +36,9 @@ namespace LocalBay.Tests
                 List<string> found = new List<string>();
                 alerts.NewItemAlert += item => found.Add(item.ItemId);
 
+                alerts.CheckAlerts(new List<Alert>(), new List<string>());
+                Assert.Empty(service.Requests);
+
                 List<Alert> list = new List<Alert> { Bike(), Lamp() };
                 for (int i = 0; i < 3; i++) alerts.CheckAlerts(list, new List<string>());
 
@@ -56,9 +59,16 @@ namespace LocalBay.Tests
                 alerts.CurrentAlerts.Add(Bike());
                 alerts.CurrentAlerts.Add(Lamp());
                 alerts.SaveAlerts();
+                long both = new FileInfo(AlertsFile).Length;
 
                 Assert.Equal(new[] { "mountain bike cat: Bikes, SW1A 1AA, 25 miles, description, DistanceNearest, Auction",
                     "lamp, BestMatch, FixedPrice" }, new eBayAlerts().CurrentAlerts.Select(alert => alert.ToString()));
+
+                alerts.CurrentAlerts.RemoveAt(0);
+                alerts.SaveAlerts();
+
+                Assert.True(new FileInfo(AlertsFile).Length < both);
+                Assert.Equal(new[] { "lamp, BestMatch, FixedPrice" }, new eBayAlerts().CurrentAlerts.Select(alert => alert.ToString()));
             }
             finally
             {
