@@ -32,6 +32,9 @@ namespace LocalBay.Tests
         [Fact]
         public void Search_ReportsEachItemWithItsImage_ThenThePagingTotals()
         {
+            // Under a culture with a decimal comma, so prices and distances must be read with a point.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             using (FakeService service = new FakeService())
             {
                 service.Reply = query => FakeService.Response(Bike.Replace("GALLERY", service.Root + "gallery.png") + Lamp);
@@ -43,7 +46,8 @@ namespace LocalBay.Tests
                     + ", " + ec.EntriesPerPage + " a page, " + ec.TotalEntries + " in all";
                 ec.Error += message => Assert.Fail(message);
 
-                Search(ec, "bike", null, false);
+                try { Search(ec, "bike", null, false); }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
 
                 Assert.Equal(2, items.Count);
                 eBayItem bike = items[0];
@@ -52,6 +56,7 @@ namespace LocalBay.Tests
                 Assert.Equal(177831, bike.CategoryID);
                 Assert.Equal("Bikes", bike.PrimaryCategory);
                 Assert.Equal(12.5f, bike.CurrentPrice);
+                Assert.Equal(15.25f, bike.BuyItNowPrice);
                 Assert.Equal("GBP", bike.CurrencyID);
                 Assert.Equal(3, bike.BidCount);
                 Assert.Equal(new DateTime(2026, 12, 20, 10, 30, 0, DateTimeKind.Utc), bike.EndTime.ToUniversalTime());
@@ -66,33 +71,6 @@ namespace LocalBay.Tests
                 Assert.Equal(0, lamp.BidCount);
                 Assert.Null(lamp.GalleryImage);
                 Assert.Equal("2 items, page 2 of 4, 10 a page, 38 in all", info);
-            }
-        }
-
-        [Fact]
-        public void Search_ReadsPricesAndDistanceWithADecimalPointUnderAnyCulture()
-        {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                using (FakeService service = new FakeService())
-                {
-                    service.Reply = query => FakeService.Response(Bike);
-                    eBayControl ec = new eBayControl();
-                    eBayItem bike = null;
-                    ec.ItemsReceived += item => bike = item;
-
-                    Search(ec, "bike", null, false);
-
-                    Assert.Equal(12.5f, bike.CurrentPrice);
-                    Assert.Equal(15.25f, bike.BuyItNowPrice);
-                    Assert.Equal(3.5m, bike.Distance);
-                }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
