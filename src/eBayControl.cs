@@ -23,8 +23,8 @@ namespace LocalBay
         public int EntriesPerPage;
         public int EntriesThisPage;
         /// <summary>
-        /// UTC time of the last Search call; an alert search asks only for items modified since
-        /// this time, less a margin.
+        /// UTC time of the last Search whose reply loaded; an alert search asks only for items
+        /// modified since this time, less a margin.
         /// </summary>
         public DateTime lastdate;
 
