@@ -166,8 +166,9 @@ namespace LocalBay
                         xmlDocument.Load(reader);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    this.onError(ex.Message);
                     return;
                 }
                 // Updated only once the reply has loaded, so a failed request leaves the alert

@@ -151,8 +151,10 @@ namespace LocalBay.Tests
                 Search(ec, "bike", null, false);
                 service.Reply = query => FakeService.Response(Lamp, false);
                 Search(ec, "bike", null, false);
+                service.Reply = query => "<findItemsAdvancedResponse><ack>";
+                Search(ec, "bike", null, false);
 
-                Assert.Equal(3, events.Count);
+                Assert.Equal(4, events.Count);
                 Assert.Equal("Invalid postal code for specified site.", events[0]);
                 Assert.Equal("Sorry No Results Available!", events[1]);
                 Assert.DoesNotContain("item", events);
