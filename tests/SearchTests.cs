@@ -84,7 +84,7 @@ namespace LocalBay.Tests
                 ec.lastdate = since;
                 string window = since.AddSeconds(-60).ToString("o");
 
-                Search(ec, "Tom & Jerry  #1 + 50%", "SW1A 1AA", true);
+                Search(ec, "Tom & Jerry  #1 + 50% = half", "SW1A 1AA", true);
                 Search(ec, "bike", "", true);
                 service.Reply = query => FakeService.Response("");
                 Search(ec, "bike", null, false, 9355, true);
@@ -100,7 +100,7 @@ namespace LocalBay.Tests
                 }
 
                 Dictionary<string, string> postCode = service.Requests[0];
-                Assert.Equal("Tom & Jerry #1 + 50%", postCode["keywords"]);
+                Assert.Equal("Tom & Jerry #1 + 50% = half", postCode["keywords"]);
                 Assert.Equal("EBAY-GB", postCode["X-EBAY-SOA-GLOBAL-ID"]);
                 Assert.Equal("findItemsAdvanced", postCode["OPERATION-NAME"]);
                 Assert.Equal("DistanceNearest", postCode["sortOrder"]);
