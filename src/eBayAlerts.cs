@@ -96,8 +96,14 @@ namespace LocalBay
             FileStream fs = new FileStream(
                 Application.StartupPath + "\\alerts.bin",
                 FileMode.Open);
-            UserAlerts = (List<Alert>)bin.Deserialize(fs);
-            fs.Close();
+            try
+            {
+                UserAlerts = (List<Alert>)bin.Deserialize(fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
         }
 
         public delegate void d_newItemAlert(eBayItem Item);
