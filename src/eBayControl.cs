@@ -380,12 +380,18 @@ namespace LocalBay
             Image result = null;
             try
             {
-                WebClient webClient = new WebClient();
-                byte[] buffer = webClient.DownloadData(URL);
-                MemoryStream memoryStream = new MemoryStream(buffer);
-                result = Image.FromStream(memoryStream);
-                memoryStream.Close();
-                return result;
+                using (WebClient webClient = new WebClient())
+                {
+                    byte[] buffer = webClient.DownloadData(URL);
+                    MemoryStream memoryStream = new MemoryStream(buffer);
+                    // Copied, as an image read from a stream needs that stream for as long as it lives.
+                    using (Image image = Image.FromStream(memoryStream))
+                    {
+                        result = new Bitmap(image);
+                    }
+                    memoryStream.Close();
+                    return result;
+                }
             }
             catch
             {
