@@ -54,25 +54,13 @@ namespace LocalBay
                 MaxEntries = 1;
             }
             string text = Settings.Default.ServiceURL;
-            text = string.Concat(new string[]
-			{
-				text,
-				"X-EBAY-SOA-GLOBAL-ID=EBAY-",
-				Country,
-				"&"
-			});
+            text += "X-EBAY-SOA-GLOBAL-ID=EBAY-" + Country + "&";
             text += "OPERATION-NAME=findItemsAdvanced&";
             // Uses the non-short-circuit &, so both sides are always evaluated; a CategoryID of 0
             // means no category filter.
             if (CategoryID != 0 & Settings.Default.CategorySearch)
             {
-                text = string.Concat(new string[]
-				{
-					text,
-					"categoryId=",
-					CategoryID.ToString(),
-					"&"
-				});
+                text += "categoryId=" + CategoryID.ToString() + "&";
             }
             text += "SERVICE-VERSION=1.11.0&";
             text += "SECURITY-APPNAME=YOUR-APP-ID&";
@@ -83,27 +71,9 @@ namespace LocalBay
             text += "affiliate.customId=Evrevik&";
             // The enum member name is sent as the sortOrder value, so renaming a member changes
             // the request.
-            text = string.Concat(new string[]
-			{
-				text,
-				"sortOrder=",
-				Enum.GetName(typeof(eBayControl.eBaySortOrder), OrderBy),
-				"&"
-			});
-            text = string.Concat(new string[]
-			{
-				text,
-				"paginationInput.pageNumber=",
-				Page.ToString(),
-				"&"
-			});
-            text = string.Concat(new string[]
-			{
-				text,
-				"paginationInput.entriesPerPage=",
-				MaxEntries.ToString(),
-				"&"
-			});
+            text += "sortOrder=" + Enum.GetName(typeof(eBayControl.eBaySortOrder), OrderBy) + "&";
+            text += "paginationInput.pageNumber=" + Page.ToString() + "&";
+            text += "paginationInput.entriesPerPage=" + MaxEntries.ToString() + "&";
             // Double spaces are collapsed, then the keywords are escaped as a query value.
             Keywords = Keywords.Replace("  ", " ");
             text = text + "keywords=" + Uri.EscapeDataString(Keywords);
@@ -120,39 +90,19 @@ namespace LocalBay
             if (BuyerPostalCode != "" & BuyerPostalCode != null)
             {
                 text += "&itemFilter(1).name=MaxDistance";
-                text = string.Concat(new string[]
-				{
-					text,
-					"&itemFilter(1).value=",
-					MaxDistance.ToString()
-				});
+                text += "&itemFilter(1).value=" + MaxDistance.ToString();
                 if (AlertSearch)
                 {
-                    text = string.Concat(new object[]
-					{
-						text,
-						"&itemFilter(2).name=ModTimeFrom&itemFilter(2).value=",
-						this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o")
-					});
+                    text += "&itemFilter(2).name=ModTimeFrom&itemFilter(2).value=" + this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o");
                 }
             }
             else if (AlertSearch)
             {
-                text = string.Concat(new object[]
-				{
-					text,
-					"&itemFilter(1).name=ModTimeFrom&itemFilter(1).value=",
-					this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o")
-				});
+                text += "&itemFilter(1).name=ModTimeFrom&itemFilter(1).value=" + this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o");
             }
             if (DescriptionSearch)
             {
-                text = string.Concat(new object[]
-				{
-					text,
-					"&descriptionSearch=",
-					DescriptionSearch.ToString()
-				});
+                text += "&descriptionSearch=" + DescriptionSearch.ToString();
             }
             try
             {
