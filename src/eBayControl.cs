@@ -53,56 +53,56 @@ namespace LocalBay
             {
                 MaxEntries = 1;
             }
-            string text = Settings.Default.ServiceURL;
-            text += "X-EBAY-SOA-GLOBAL-ID=EBAY-" + Country + "&";
-            text += "OPERATION-NAME=findItemsAdvanced&";
+            string url = Settings.Default.ServiceURL;
+            url += "X-EBAY-SOA-GLOBAL-ID=EBAY-" + Country + "&";
+            url += "OPERATION-NAME=findItemsAdvanced&";
             // Uses the non-short-circuit &, so both sides are always evaluated; a CategoryID of 0
             // means no category filter.
             if (CategoryID != 0 & Settings.Default.CategorySearch)
             {
-                text += "categoryId=" + CategoryID.ToString() + "&";
+                url += "categoryId=" + CategoryID.ToString() + "&";
             }
-            text += "SERVICE-VERSION=1.11.0&";
-            text += "SECURITY-APPNAME=YOUR-APP-ID&";
-            text += "RESPONSE-DATA-FORMAT=XML&";
-            text += "REST-PAYLOAD&";
-            text += "affiliate.networkId=9&";
-            text += "affiliate.trackingId=YOUR-TRACKING-ID&";
-            text += "affiliate.customId=Evrevik&";
+            url += "SERVICE-VERSION=1.11.0&";
+            url += "SECURITY-APPNAME=YOUR-APP-ID&";
+            url += "RESPONSE-DATA-FORMAT=XML&";
+            url += "REST-PAYLOAD&";
+            url += "affiliate.networkId=9&";
+            url += "affiliate.trackingId=YOUR-TRACKING-ID&";
+            url += "affiliate.customId=Evrevik&";
             // The enum member name is sent as the sortOrder value, so renaming a member changes
             // the request.
-            text += "sortOrder=" + Enum.GetName(typeof(eBayControl.eBaySortOrder), OrderBy) + "&";
-            text += "paginationInput.pageNumber=" + Page.ToString() + "&";
-            text += "paginationInput.entriesPerPage=" + MaxEntries.ToString() + "&";
+            url += "sortOrder=" + Enum.GetName(typeof(eBayControl.eBaySortOrder), OrderBy) + "&";
+            url += "paginationInput.pageNumber=" + Page.ToString() + "&";
+            url += "paginationInput.entriesPerPage=" + MaxEntries.ToString() + "&";
             // Double spaces are collapsed, then the keywords are escaped as a query value.
             Keywords = Keywords.Replace("  ", " ");
-            text = text + "keywords=" + Uri.EscapeDataString(Keywords);
+            url = url + "keywords=" + Uri.EscapeDataString(Keywords);
             if (BuyerPostalCode != "" & BuyerPostalCode != null)
             {
-                text = text + "&buyerPostalCode=" + BuyerPostalCode;
+                url = url + "&buyerPostalCode=" + BuyerPostalCode;
             }
             // Filter indexes must run 0,1,2 without gaps, so the index of ModTimeFrom depends on
             // whether the distance filter was added.
-            text = text + "&itemFilter(0).name=ListingType&itemFilter(0).value=" + Enum.GetName(typeof(eBayControl.ListingType), listingType);
+            url = url + "&itemFilter(0).name=ListingType&itemFilter(0).value=" + Enum.GetName(typeof(eBayControl.ListingType), listingType);
             // Margin in seconds for the alert window, 30 per alert; e.g. 4 alerts give 120 seconds
             // before lastdate.
-            int num = TotalAlerts * 30;
+            int marginSeconds = TotalAlerts * 30;
             if (BuyerPostalCode != "" & BuyerPostalCode != null)
             {
-                text += "&itemFilter(1).name=MaxDistance";
-                text += "&itemFilter(1).value=" + MaxDistance.ToString();
+                url += "&itemFilter(1).name=MaxDistance";
+                url += "&itemFilter(1).value=" + MaxDistance.ToString();
                 if (AlertSearch)
                 {
-                    text += "&itemFilter(2).name=ModTimeFrom&itemFilter(2).value=" + this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o");
+                    url += "&itemFilter(2).name=ModTimeFrom&itemFilter(2).value=" + this.lastdate.Subtract(new TimeSpan(0, 0, marginSeconds)).ToString("o");
                 }
             }
             else if (AlertSearch)
             {
-                text += "&itemFilter(1).name=ModTimeFrom&itemFilter(1).value=" + this.lastdate.Subtract(new TimeSpan(0, 0, num)).ToString("o");
+                url += "&itemFilter(1).name=ModTimeFrom&itemFilter(1).value=" + this.lastdate.Subtract(new TimeSpan(0, 0, marginSeconds)).ToString("o");
             }
             if (DescriptionSearch)
             {
-                text += "&descriptionSearch=" + DescriptionSearch.ToString();
+                url += "&descriptionSearch=" + DescriptionSearch.ToString();
             }
             try
             {
@@ -111,7 +111,7 @@ namespace LocalBay
                 {
                     XmlReaderSettings readerSettings = new XmlReaderSettings();
                     readerSettings.DtdProcessing = DtdProcessing.Ignore;
-                    using (XmlReader reader = XmlReader.Create(text, readerSettings))
+                    using (XmlReader reader = XmlReader.Create(url, readerSettings))
                     {
                         xmlDocument.Load(reader);
                     }
@@ -124,13 +124,13 @@ namespace LocalBay
                 // Updated only once the reply has loaded, so a failed request leaves the alert
                 // window where it was.
                 this.lastdate = DateTime.UtcNow;
-                XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("errorMessage");
-                if (elementsByTagName.Count > 0)
+                XmlNodeList errorMessages = xmlDocument.GetElementsByTagName("errorMessage");
+                if (errorMessages.Count > 0)
                 {
                     // Takes the "message" child of the first child of the first errorMessage
                     // element; a different layout gives null and the outer catch reports the
                     // exception text.
-                    XmlNode firstChild = elementsByTagName[0].FirstChild["message"];
+                    XmlNode firstChild = errorMessages[0].FirstChild["message"];
                     string message = firstChild.InnerText;
                     this.onError(message);
                 }
@@ -142,17 +142,17 @@ namespace LocalBay
                     this.TotalEntries = int.Parse(xmlDocument.GetElementsByTagName("totalEntries").Item(0).InnerText);
                     this.CurrentPageNumber = int.Parse(xmlDocument.GetElementsByTagName("pageNumber").Item(0).InnerText);
                     this.EntriesPerPage = int.Parse(xmlDocument.GetElementsByTagName("entriesPerPage").Item(0).InnerText);
-                    XmlNodeList elementsByTagName2 = xmlDocument.GetElementsByTagName("title");
-                    XmlNodeList elementsByTagName3 = xmlDocument.GetElementsByTagName("item");
+                    XmlNodeList titles = xmlDocument.GetElementsByTagName("title");
+                    XmlNodeList items = xmlDocument.GetElementsByTagName("item");
                     // Counted from every title element in the document, not only item titles.
-                    this.EntriesThisPage = elementsByTagName2.Count;
-                    if (elementsByTagName2.Count < 1)
+                    this.EntriesThisPage = titles.Count;
+                    if (titles.Count < 1)
                     {
                         this.onError("Sorry No Results Available!");
                     }
                     else
                     {
-                        foreach (XmlNode node in elementsByTagName3)
+                        foreach (XmlNode node in items)
                         {
                             eBayItem item = new eBayItem();
                             foreach (XmlNode xmlNode in node.ChildNodes)
@@ -240,38 +240,38 @@ namespace LocalBay
                                         {
                                             // Only the listed child names are read; others are
                                             // ignored.
-                                            foreach (XmlNode obj in xmlNode)
+                                            foreach (XmlNode infoNode in xmlNode)
                                             {
-                                                switch (obj.Name)
+                                                switch (infoNode.Name)
                                                 {
                                                     case "bestOfferEnabled":
                                                         {
-                                                            item.BestOfferEnabled = bool.Parse(obj.InnerText);
+                                                            item.BestOfferEnabled = bool.Parse(infoNode.InnerText);
                                                             break;
                                                         }
                                                     case "startTime":
                                                         {
-                                                            item.StartTime = DateTime.Parse(obj.InnerText);
+                                                            item.StartTime = DateTime.Parse(infoNode.InnerText);
                                                             break;
                                                         }
                                                     case "endTime":
                                                         {
-                                                            item.EndTime = DateTime.Parse(obj.InnerText);
+                                                            item.EndTime = DateTime.Parse(infoNode.InnerText);
                                                             break;
                                                         }
                                                     case "buyItNowAvailable":
                                                         {
-                                                            item.BuyItNowAvailable = bool.Parse(obj.InnerText);
+                                                            item.BuyItNowAvailable = bool.Parse(infoNode.InnerText);
                                                             break;
                                                         }
                                                     case "buyItNowPrice":
                                                         {
-                                                            item.BuyItNowPrice = float.Parse(obj.InnerText, CultureInfo.InvariantCulture);
+                                                            item.BuyItNowPrice = float.Parse(infoNode.InnerText, CultureInfo.InvariantCulture);
                                                             break;
                                                         }
                                                     case "gift":
                                                         {
-                                                            item.Gift = bool.Parse(obj.InnerText);
+                                                            item.Gift = bool.Parse(infoNode.InnerText);
                                                             break;
                                                         }
                                                 }
