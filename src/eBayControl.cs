@@ -130,9 +130,7 @@ namespace LocalBay
                     // Takes the "message" child of the first child of the first errorMessage
                     // element; a different layout gives null and the outer catch reports the
                     // exception text.
-                    XmlNode firstChild = errorMessages[0].FirstChild["message"];
-                    string message = firstChild.InnerText;
-                    this.onError(message);
+                    this.onError(errorMessages[0].FirstChild["message"].InnerText);
                 }
                 else
                 {
